@@ -40,4 +40,10 @@ namespace TorlaLia
 			base.OnBackPressed ();
 		}
 	}
+
+	public static class Const
+	{
+		public const string PING_TIMEOUT = "PingTimeout";
+		public const int DEFAULT_PING_TIMEOUT = 5;
+	}
 }
