@@ -99,8 +99,8 @@ namespace Android.Content
 		{
 			_file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), name + ".prefs");
 			if (File.Exists(_file))
-				foreach (var line in File.ReadAllLines(_file))
-					_values[line.Split('=')[0]] = line.Split('=')[1];
+				foreach (var pair in File.ReadAllLines(_file).Select(line => line.Split('=', 2)))
+					_values[pair[0]] = pair[1];
 		}
 
 		internal static Preferences Get(string name) => _byName.TryGetValue(name, out var p) ? p : _byName[name] = new Preferences(name);

@@ -122,8 +122,9 @@ namespace Stubs
 		{
 			if (view.Visibility == ViewStates.Gone)
 				return;
-			if (view.Line != null)
-				screen.Append(view.Id == 0 ? "" : Name(Ids, view.Id) + ": ").Append(view.Line).AppendLine(view.Enabled ? "" : " (disabled)");
+			var line = view.Line;
+			if (line != null)
+				screen.Append(view.Id == 0 ? "" : Name(Ids, view.Id) + ": ").Append(line).AppendLine(view.Enabled ? "" : " (disabled)");
 			foreach (var child in view.Children)
 				Show(child, screen);
 		}
