@@ -1,10 +1,12 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using Android.App;
 using Android.Content;
 using Stubs;
 using TorlaLia.CustomObjects;
+using TorlaLia.NetUtils;
 using Xamarin.InAppBilling;
 using Xunit;
 
@@ -36,6 +38,7 @@ namespace TorlaLia.Tests
 
 		static string Run(params string[] commands) => commands.Select(Device.Run).ToList().Last();
 		static string Row(string screen, string name) => Regex.Match(screen, @"\[(\d+)\] " + name).Groups[1].Value;
+		static object Field(object target, string name) => target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
 
 		[Fact]
 		public void LaunchCreatesTheBookmarkTableAndOpensMain()
@@ -111,6 +114,7 @@ namespace TorlaLia.Tests
 			Assert.Contains("txtPingTimeout: 5", Run("menu Settings"));
 			Assert.Contains("== Pingeroo ==", Run("type txtPingTimeout 2", "back"));
 			Assert.Equal(2, _prefs.GetInt("PingTimeout", 0));
+			Assert.Equal(2, Field(typeof(Activity).GetProperty("Top", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null), "_pingTimeout"));
 			Assert.Contains("txtPingTimeout: 2", Run("menu Settings"));
 		}
 
@@ -140,7 +144,9 @@ namespace TorlaLia.Tests
 		[Fact]
 		public void APurchaseRemovesTheAdsForGood()
 		{
+			var listeners = ((Delegate)Field(PingUtil.Instance, "PingReply")).GetInvocationList().Length;
 			InAppBillingHandler.Current.CompletePurchase("pingeroo_premium_paid");
+			Assert.Equal(listeners, ((Delegate)Field(PingUtil.Instance, "PingReply")).GetInvocationList().Length);
 			var screen = Run("menu");
 			Assert.Contains("menu: Bookmarks, Settings, About\n", screen);
 			Assert.DoesNotContain("ad banner", screen);

@@ -190,6 +190,8 @@ namespace TorlaLia
 
 		protected override void OnResume ()
 		{
+			_pingTimeout = prefs.GetInt("PingTimeout", 5);
+
 			if (!AppCtx.IsPremium && _bannerad != null)
 				_bannerad.Resume ();
 
@@ -208,6 +210,9 @@ namespace TorlaLia
 		{
 			if (_serviceConnection != null)
 				_serviceConnection.Disconnect ();
+
+			PingUtil.Instance.PingFailed -= Instance_PingFailed;
+			PingUtil.Instance.PingReply -= Instance_PingReply;
 
 			base.OnDestroy ();
 		}
