@@ -25,7 +25,7 @@ namespace TorlaLia
 		private EditText _txtHost;
 		private TextView _txtConsole;
 
-		private int _pingTimeout = 5;
+		private int _pingTimeout = Const.DEFAULT_PING_TIMEOUT;
 
 		private int _backPressed = 0;
 		private string _appKey = "";
@@ -61,7 +61,7 @@ namespace TorlaLia
 			_txtConsole = FindViewById<TextView>(Resource.Id.txtConsole);
 			_txtConsole.Text = "> ready\r\n";
 
-			_pingTimeout = prefs.GetInt("PingTimeout", 5);
+			_pingTimeout = prefs.GetInt(Const.PING_TIMEOUT, Const.DEFAULT_PING_TIMEOUT);
 
 			if (!string.IsNullOrEmpty(Intent.GetStringExtra("Host")))
 				_txtHost.Text = Intent.GetStringExtra("Host");
@@ -190,7 +190,7 @@ namespace TorlaLia
 
 		protected override void OnResume ()
 		{
-			_pingTimeout = prefs.GetInt("PingTimeout", 5);
+			_pingTimeout = prefs.GetInt(Const.PING_TIMEOUT, Const.DEFAULT_PING_TIMEOUT);
 
 			if (!AppCtx.IsPremium && _bannerad != null)
 				_bannerad.Resume ();
