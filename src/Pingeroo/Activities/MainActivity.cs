@@ -73,7 +73,7 @@ namespace TorlaLia
 				builder.SetPositiveButton("Yes", (s, x) => { 
 					_txtConsole.Text = string.Empty;
 				});
-				builder.SetNeutralButton("No", (ad, @as) => {});
+				builder.SetNeutralButton("No", (s, x) => {});
 				builder.Show();
 			};
 
