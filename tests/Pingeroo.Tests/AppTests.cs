@@ -12,7 +12,7 @@ using Xunit;
 
 namespace TorlaLia.Tests
 {
-	public class JobTests : IDisposable
+	public class AppTests : IDisposable
 	{
 		readonly ISharedPreferences _prefs = Application.Context.GetSharedPreferences("UserInfo", FileCreationMode.Private);
 		readonly int _timeout;
@@ -20,7 +20,7 @@ namespace TorlaLia.Tests
 		readonly string _launch;
 		readonly int[] _bookmarkIds;
 
-		public JobTests()
+		public AppTests()
 		{
 			_timeout = _prefs.GetInt("PingTimeout", 5);
 			_reg = _prefs.GetBoolean("Reg", false);
